@@ -111,7 +111,7 @@ namespace VellaRio
             byte[] md5Str = md5.ComputeHash(t);
             md5.Clear();
             string sResult = "";
-            for (int i = 0; i < md5Str.Length-1; i++)
+            for (int i = 0; i < md5Str.Length; i++)
             {
                 sResult += md5Str[i].ToString("x").PadLeft(2, '0');
             }

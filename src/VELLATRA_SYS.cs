@@ -371,7 +371,7 @@ namespace VellaRio
 
         public static void SetHintText(IntPtr hWnd, string sHintString)
         {
-            VELLATRA_WIN32API.SendMessage(hWnd, WIN32API.EM_SETCUEBANNER, 0, sHintString);
+            VELLATRA_WIN32API.SendMessage(hWnd, VELLATRA_WIN32API.EM_SETCUEBANNER, 0, sHintString);
         }
 
         public static void SetLineSpace(IntPtr hWnd, int iLineSpacing)
@@ -382,13 +382,13 @@ namespace VellaRio
             // Rule 4 makes dyLineSpacing an exact spacing in twips.
             para2.bLineSpacingRule = 4;
             para2.dyLineSpacing = iLineSpacing;
-            para2.dwMask = WIN32API.PFM_LINESPACING;
-            VELLATRA_WIN32API.SendMessage(hWnd, WIN32API.EM_SETPARAFORMAT, 0, ref para2);
+            para2.dwMask = VELLATRA_WIN32API.PFM_LINESPACING;
+            VELLATRA_WIN32API.SendMessage(hWnd, VELLATRA_WIN32API.EM_SETPARAFORMAT, 0, ref para2);
         }
 
         public static void ScrollLine(IntPtr hWnd, int iScrollLines)
         {
-            VELLATRA_WIN32API.SendMessage(hWnd, WIN32API.EM_LINESCROLL, 0, iScrollLines);
+            VELLATRA_WIN32API.SendMessage(hWnd, VELLATRA_WIN32API.EM_LINESCROLL, 0, iScrollLines);
         }
 
         public static void HideCaret(IntPtr hWnd)

@@ -504,7 +504,7 @@ namespace VellaRio
             string path = System.IO.Path.GetDirectoryName(codeBase);
             string name = System.IO.Path.GetFileNameWithoutExtension(codeBase);
             string extension = System.IO.Path.GetExtension(codeBase);
-            string _path = path.Substring(6);
+            string _path = System.IO.Path.GetDirectoryName(new Uri(codeBase).LocalPath);
             string _file = System.IO.Path.GetFileName(codeBase);
             string path_file = _path + "\\" + _file;
             switch (i)
