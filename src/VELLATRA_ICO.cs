@@ -284,9 +284,10 @@ namespace VellaRio
         /// <returns>文件夹的系统图标</returns>
         public static Icon GetFolderIcon(bool isSmallIcon, out long imageIndex)
         {
-            // The system directory serves only as a sample folder path. With UseFileAttributes and
-            // the Directory attribute, the generic folder icon comes back.
-            return GetFolderIcon(Environment.SystemDirectory, isSmallIcon, out imageIndex);
+            // The program's folder serves only as a sample folder path (Mono has no system
+            // directory). With UseFileAttributes and the Directory attribute, the generic folder
+            // icon comes back.
+            return GetFolderIcon(AppDomain.CurrentDomain.BaseDirectory, isSmallIcon, out imageIndex);
         }
 
         /// <summary>
