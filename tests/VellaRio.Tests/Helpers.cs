@@ -39,6 +39,9 @@ namespace VellaRio.Tests
         /// <summary>Answers OK to each message box that the action shows; returns how many there were.</summary>
         public static int AnswerMessageBoxes(Action action)
         {
+            // Drops what earlier tests left in this thread's queue, such as the quit that
+            // DeleteMe's Application.Exit posts.
+            Application.DoEvents();
             int count = 0;
             using (Timer timer = new Timer { Interval = 200 })
             {
