@@ -88,6 +88,13 @@ static char *key_of(const char *line)
     return eq ? trimmed(line, eq - line) : NULL;
 }
 
+/* The value of a "key=value" line. */
+static char *value_of(const char *line)
+{
+    const char *eq = strchr(line, '=');
+    return trimmed(eq + 1, strlen(eq + 1));
+}
+
 /* The line of section's header, or -1; *end is set to the line after the section. */
 static int find_section(Lines *l, const char *section, int *end)
 {
@@ -130,7 +137,7 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
     int end, at = find_section(&l, section, &end), n;
     int k = at >= 0 ? find_key(&l, at + 1, end, key) : -1;
     if (k >= 0) {
-        char *v = trimmed(strchr(l.line[k], '=') + 1, strlen(strchr(l.line[k], '=') + 1));
+        char *v = value_of(l.line[k]);
         n = copy_out(buf, size, v);
         free(v);
     } else {
@@ -178,8 +185,7 @@ int WritePrivateProfileString(const char *section, const char *key, const char *
             insert_line(&l, last, line);
         } else if (line) {
             char *h = NULL;
-            if (asprintf(&h, "[%s]", section) < 0) return 0;
-            insert_line(&l, l.n, h);
+            if (asprintf(&h, "[%s]", section) >= 0) insert_line(&l, l.n, h);
             insert_line(&l, l.n, line);
         }
     }
@@ -216,18 +222,17 @@ int GetPrivateProfileSection(const char *section, char *buf, int size, const cha
     Lines l = read_lines(file);
     int end, at = find_section(&l, section, &end), n = 0;
     for (int i = at + 1; at >= 0 && i < end; i++) {
-        char *k = key_of(l.line[i]);
-        char *t = k ? NULL : trimmed(l.line[i], strlen(l.line[i]));
-        char *item = t;
+        char *k = key_of(l.line[i]), *item;
         if (k) {
-            char *v = trimmed(strchr(l.line[i], '=') + 1, strlen(strchr(l.line[i], '=') + 1));
+            char *v = value_of(l.line[i]);
             if (asprintf(&item, "%s=%s", k, v) < 0) item = NULL;
             free(v);
+            free(k);
+        } else {
+            item = trimmed(l.line[i], strlen(l.line[i]));
         }
         if (item && *item) list_add(buf, size, &n, item);
-        if (item != t) free(item);
-        free(k);
-        free(t);
+        free(item);
     }
     if (size > 0) buf[n] = 0;
     free_lines(&l);
