@@ -30,6 +30,15 @@ static char *unix_path(const char *p)
     return s;
 }
 
+static int path_exists(const char *path)
+{
+    struct stat st;
+    char *p = unix_path(path);
+    int exists = stat(p, &st) == 0;
+    free(p);
+    return exists;
+}
+
 static Lines read_lines(const char *file)
 {
     Lines l = { NULL, 0 };
@@ -243,11 +252,7 @@ int GetPrivateProfileSection(const char *section, char *buf, int size, const cha
 
 int GetLongPathName(const char *path, char *buf, int size)
 {
-    struct stat st;
-    char *p = unix_path(path);
-    int exists = stat(p, &st) == 0;
-    free(p);
-    if (!exists) return 0;
+    if (!path_exists(path)) return 0;
     int len = (int)strlen(path);
     if (len + 1 > size) return len + 1;
     memcpy(buf, path, len + 1);
@@ -341,11 +346,7 @@ uintptr_t SHGetFileInfo(const char *path, uint32_t attributes, SHFILEINFO *info,
     const char *ext = strrchr(path, '.');
     if (ext && (strchr(ext, '\\') || strchr(ext, '/'))) ext = NULL;
     if (!(flags & SHGFI_USEFILEATTRIBUTES)) {
-        struct stat st;
-        char *p = unix_path(path);
-        int exists = stat(p, &st) == 0;
-        free(p);
-        if (!exists) return 0;
+        if (!path_exists(path)) return 0;
         snprintf(kind, sizeof kind, "file:%s", path);
     } else if (attributes & FILE_ATTRIBUTE_DIRECTORY) {
         strcpy(kind, "folder");
