@@ -649,9 +649,9 @@ namespace VellaRio
                 // comes from the last dot of the whole path.
                 string tmp_file = strPath + "\\" + filename + "." + i.ToString().PadLeft(6, '0') + "." + ss[ss.Length - 1];
                 fileName[i - 1] = tmp_file;
-                // OpenOrCreate does not truncate, so an older, longer part file with the same name
-                // keeps its trailing bytes after the new data.
-                FileStream streamWrite = new FileStream(tmp_file, FileMode.OpenOrCreate);
+                // Create truncates an older part file with the same name, so each part holds
+                // exactly its slice of the file.
+                FileStream streamWrite = new FileStream(tmp_file, FileMode.Create);
                 BinaryWriter binaryWrite = new BinaryWriter(streamWrite);
                 byte[] buffer = binaryRead.ReadBytes(size);
                 binaryWrite.Write(buffer);

@@ -65,6 +65,13 @@ namespace VellaRio.Tests
 
             Assert.Equal("True", VELLATRA_FILE.CombinFile(parts, false, "joined.bin", dir));
             Assert.Equal(data, File.ReadAllBytes(dir + "\\joined.bin"));
+            // Splitting again over older, longer parts of the same names leaves no stale bytes.
+            string dir2 = Helpers.NewDir();
+            VELLATRA_FILE.SplitFile("Byte", 1000, dir2, dir + "\\data.bin", false);
+            parts = VELLATRA_FILE.SplitFile("KB", 2, dir2, dir + "\\data.bin", false).TrimEnd('|').Split('|');
+            Assert.Equal(new long[] { 2048, 452 }, parts.Select(p => new FileInfo(p).Length));
+            VELLATRA_FILE.CombinFile(parts, false, "joined.bin", dir2);
+            Assert.Equal(data, File.ReadAllBytes(dir2 + "\\joined.bin"));
             Assert.Equal("True", VELLATRA_FILE.SplitFile("Byte", 2500, dir, dir + "\\data.bin", true));
             // An unknown unit leaves the part size at 0.
             Assert.Throws<DivideByZeroException>(() => VELLATRA_FILE.SplitFile("TB", 1, dir, dir + "\\data.bin", true));
