@@ -44,13 +44,13 @@ namespace VellaRio
                 if (strArr[i] != "" && strArr[i] != null && strArr[i].Substring(0, 1) != ";") //不读取空行、不读取注释
                 {
                     // A line is a header only if it both starts with '[' and ends with ']', so
-                    // "[net]" gives section "net". Any other line is split on '=': the key is the
-                    // text before the first '=', and the value is the text between the first and
-                    // second '=', so "k=a=b" stores value "a".
+                    // "[net]" gives section "net". Any other line with an '=' is split at the
+                    // first '=': the key is the text before it and the value all the text after
+                    // it, so "k=a=b" stores value "a=b". A line with no '=' is skipped.
                     if (strArr[i][0] == '[' && strArr[i][strArr[i].Length - 1] == ']')
                         section = strArr[i].Substring(1, strArr[i].Length - 2);
-                    else
-                        pini.Add(new pcINI(section, strArr[i].Split('=')[0], strArr[i].Split('=')[1]));
+                    else if (strArr[i].Contains("="))
+                        pini.Add(new pcINI(section, strArr[i].Split(new char[] { '=' }, 2)[0], strArr[i].Split(new char[] { '=' }, 2)[1]));
                 }
             }
             return pini;
@@ -325,8 +325,8 @@ namespace VellaRio
             if (CheckString(sPath, 0))
             {
                 var pini = LoadINI(sPath);
-                // Only the first matching entry is removed.
-                pini.Remove(pini.Where(x => x.sSection == sSection).Where(x => x.sKey == sKey).ToList().First());
+                // Only the first matching entry is removed; a missing key removes nothing.
+                pini.Remove(pini.Where(x => x.sSection == sSection).Where(x => x.sKey == sKey).ToList().FirstOrDefault());
                 //保存修改过的ini值
                 System.IO.StreamWriter sw = new System.IO.StreamWriter(sPath, false, System.Text.Encoding.Unicode); //Unicode编码否则会中文会变成乱码
                 var results = pini.GroupBy(x => x.sSection);

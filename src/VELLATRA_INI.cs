@@ -72,7 +72,7 @@ namespace VellaRio
             for (int i = 0; i < tmpArray.Count; i++)
             {
                 tempStr = tmpArray[i].ToString();
-                string[] strArray = tempStr.Split(new char[1] { '=' });
+                string[] strArray = tempStr.Split(new char[1] { '=' }, 2);
                 if (strArray.Length == 2)
                 {
                     retval[i] = strArray[0].Trim();
@@ -109,9 +109,9 @@ namespace VellaRio
             for (int i = 0; i < tmpArray.Count; i++)
             {
                 tempStr = tmpArray[i].ToString();
-                string[] strArray = tempStr.Split(new char[1] { '=' });
-                // A value is taken only from a line with exactly one '='. A line with no '=' gives
-                // "".
+                string[] strArray = tempStr.Split(new char[1] { '=' }, 2);
+                // The value is all the text after the first '=', so it may hold more '='. A line
+                // with no '=' gives "".
                 if (strArray.Length == 2)
                 {
                     retval[i] = strArray[1].Trim();
@@ -198,7 +198,7 @@ namespace VellaRio
                         // This assumes the section's keys sit on the lines directly after the
                         // header. The search window is as many lines as the section has keys.
                         if (strArr[i2].Split(new char[1] { '=' })[0] == sKey && i2 > iSection && i2 <= iSection + strArr2.Length)
-                            returnValue = strArr[i2].Split(new char[1] { '=' })[1];
+                            returnValue = strArr[i2].Split(new char[1] { '=' }, 2)[1];
                     }
                     return returnValue;
                 }
@@ -268,7 +268,7 @@ namespace VellaRio
                     for (var i2 = 0; i2 < strArr.Length; i2++)
                     {
                         if (strArr[i2].Split(new char[1] { '=' })[0] == sKey && i2 > iSection && i2 <= iSection + strArr2.Length)
-                            returnValue = strArr[i2].Split(new char[1] { '=' })[1];
+                            returnValue = strArr[i2].Split(new char[1] { '=' }, 2)[1];
                     }
                     error = "";
                     return returnValue;

@@ -52,6 +52,14 @@ namespace VellaRio.Tests
             // Section names match exactly here, not as the API does.
             Assert.False(VELLATRA_INI.ExistSection("s", ini));
 
+            // A value may hold '=': it is listed, read and renamed whole.
+            VELLATRA_INI.Write("E", "url", "a=b", ini);
+            Assert.True(VELLATRA_INI.ExistKey("E", "url", ini));
+            Assert.Equal(new[] { "a=b" }, VELLATRA_INI.GetAllValues("E", ini));
+            Assert.Equal("a=b", VELLATRA_INI.ReadWithTXT("E", "url", ini));
+            VELLATRA_INI.RenameSection("E", "F", ini);
+            Assert.Equal("a=b", VELLATRA_INI.Read("F", "url", ini));
+
             // Read's buffer holds 2048 characters with the final '\0'.
             VELLATRA_INI.Write("T", "long", new string('x', 3000), ini);
             Assert.Equal(2047, VELLATRA_INI.Read("T", "long", ini).Length);
@@ -91,13 +99,16 @@ namespace VellaRio.Tests
         {
             string dir = Helpers.NewDir();
             string ini = dir + "\\gb.ini";
-            // A GB2312 file: comments and blank lines are skipped, lines before a header belong
-            // to "", and a value ends at the second '='.
-            File.WriteAllText(ini, "top=1\r\n;注释\r\n\r\n[节]\r\nk=a=b\r\n", Encoding.GetEncoding("gb2312"));
+            // A GB2312 file: comments, blank lines and lines with no '=' are skipped, lines before
+            // a header belong to "", and a value runs to the line's end.
+            File.WriteAllText(ini, "top=1\r\n;注释\r\n\r\n[节]\r\nk=a=b\r\nnoequals\r\n", Encoding.GetEncoding("gb2312"));
             var all = VELLATRA_INI4WM.LoadINI(ini);
             Assert.Equal(2, all.Count);
             Assert.Equal("", all[0].sSection);
-            Assert.Equal("a", VELLATRA_INI4WM.Read("节", "k", ini));
+            Assert.Equal("a=b", VELLATRA_INI4WM.Read("节", "k", ini));
+            // Deleting a key that is not there changes nothing; a rewrite keeps the whole value.
+            VELLATRA_INI4WM.DeleteKey("节", "none", ini);
+            Assert.Equal("a=b", VELLATRA_INI4WM.Read("节", "k", ini));
             Assert.Null(VELLATRA_INI4WM.Read("节", "none", ini));
             Assert.Null(VELLATRA_INI4WM.Read("none", "k", ini));
             Assert.Null(VELLATRA_INI4WM.GetAllKeys("none", ini));
