@@ -43,7 +43,6 @@ namespace VellaRio
           try
           {
               client.Send(mail);
-              mail.Dispose();
               MessageBox.Show("邮件发送成功！", "提示",
                                   MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
           }
@@ -51,6 +50,10 @@ namespace VellaRio
           catch (Exception ex)
           {
               MessageBox.Show(ex.Message);
+          }
+          finally
+          {
+              mail.Dispose();
           }
 
       }
@@ -90,12 +93,15 @@ namespace VellaRio
           try
           {
               client.Send(mail);
-              mail.Dispose();
               sReturn = "";
           }
           catch (Exception ex)
           {
               sReturn = ex.Message;
+          }
+          finally
+          {
+              mail.Dispose();
           }
           return sReturn;
       }

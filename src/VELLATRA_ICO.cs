@@ -164,7 +164,7 @@ namespace VellaRio
         private static extern IntPtr SHGetFileInfo(string pszPath, FileAttribute dwFileAttributes, ref SHFileInfo sfi, uint cbFileInfo, SHFileInfoFlags uFlags);
 
         [DllImport("shell32.dll")]
-        public static extern uint ExtractIconEx(string lpszFile, int nIconIndex, int[] phiconLarge, int[] phiconSmall, uint nIcons);//返回图标数目
+        public static extern uint ExtractIconEx(string lpszFile, int nIconIndex, IntPtr[] phiconLarge, IntPtr[] phiconSmall, uint nIcons);//返回图标数目
 
         [DllImport("User32.dll")]
         public static extern int DestroyIcon(IntPtr hIcon);
@@ -240,8 +240,8 @@ namespace VellaRio
             if (foInfo.Name.ToUpper().EndsWith(".EXE"))
             {
                 // For .exe files the real file is queried, so its own icon is returned. Other
-                // files are looked up by extension alone, and the file need not exist.
-                uFlags |= SHFileInfoFlags.ExeType;
+                // files are looked up by extension alone, and the file need not exist. ExeType
+                // is not added: it may not be combined with the icon flags.
             }
             //使用扩展名来获取图标而不测试实际的文件
             else

@@ -8,9 +8,9 @@ namespace VellaRio
         public static bool IsEmail(string sEmail)
         {
             // After '@' the address accepts either a bracketed dotted-number prefix or
-            // dot-separated labels. It must end in 2 to 4 letters or 1 to 3 digits, with an
+            // dot-separated labels. It must end in 2 or more letters or 1 to 3 digits, with an
             // optional closing ']'.
-            return Regex.IsMatch(sEmail, @"^([\w-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([\w-]+\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$");
+            return Regex.IsMatch(sEmail, @"^([\w-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([\w-]+\.)+))([a-zA-Z]{2,}|[0-9]{1,3})(\]?)$");
         }
         // 判断是否是IP
         public static bool IPCheck(string sIP)
@@ -23,8 +23,9 @@ namespace VellaRio
         // 判断是否是URL
         public static bool IsUrl(string strUrl)
         {
-            // The pattern has no anchors, so any text that contains a URL somewhere matches.
-            return Regex.IsMatch(strUrl, @"http(s)?://([\w-]+\.)+[\w-]+(/[\w- ./?%&=]*)?");
+            // The pattern is anchored at the start only, so the text must begin with the URL; its
+            // end is left open, so a port or fragment after the path still passes.
+            return Regex.IsMatch(strUrl, @"^http(s)?://([\w-]+\.)+[\w-]+(/[\w- ./?%&=]*)?");
         }
         /// <summary>
         /// C#正则表达式返回数组（一个字符串中包含多个以该正则表达式为判断条件的子字符串）

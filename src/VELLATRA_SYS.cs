@@ -213,9 +213,11 @@ namespace VellaRio
                 }
             }
             
-            // Drops the trailing space; with an empty szArgu, str is empty and Substring(0, -1)
-            // throws.
-            str = str.Substring(0, str.Length-1);
+            // Drops the trailing space; with an empty szArgu, str stays empty.
+            if (str.Length > 0)
+            {
+                str = str.Substring(0, str.Length-1);
+            }
 
             System.Diagnostics.Process pr = new System.Diagnostics.Process();
             pr.StartInfo.FileName = sPath;
@@ -296,9 +298,8 @@ namespace VellaRio
                 regkey.CreateSubKey("DefaultIcon").SetValue("", sPathICO + ",0");//设置图标 0表示图标为第一个图标 为1时表示图标为二个图标
                 regkey.SetValue("Content Type", content);
                 regkey = regkey.CreateSubKey("shell\\open\\command");
-                // %1 is not quoted, so a path with spaces reaches the program as several
-                // arguments.
-                regkey.SetValue("", appPath + " %1");
+                // The program and %1 are quoted, so a path with spaces stays one argument.
+                regkey.SetValue("", "\"" + appPath + "\" \"%1\"");
                 regkey.Close();
                 // Explorer is only restarted after the user closes the message box.
                 if (MessageBox.Show("设置关联完毕！") == DialogResult.OK)
@@ -486,7 +487,7 @@ namespace VellaRio
                 fs.Write(Stxt);
                 fs.Close();
                 // 开始启动
-                System.Diagnostics.ProcessStartInfo proInfo = new System.Diagnostics.ProcessStartInfo(sPathBT, sPath);
+                System.Diagnostics.ProcessStartInfo proInfo = new System.Diagnostics.ProcessStartInfo(sPathBT, "\"" + sPath + "\"");
                 proInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Minimized;
                 System.Diagnostics.Process pro = new System.Diagnostics.Process();
                 pro.StartInfo = proInfo;
@@ -534,8 +535,15 @@ namespace VellaRio
                 foreach (var p in cmd)
                 {
                     // Only processes whose main window does not accept a close message are killed.
-                    if (!p.CloseMainWindow())// CloseMainWindow()也是向进程发送消息，但是只有前台的进程才是有效的。
-                        p.Kill();
+                    // A process that exits meanwhile or denies access is passed over.
+                    try
+                    {
+                        if (!p.CloseMainWindow())// CloseMainWindow()也是向进程发送消息，但是只有前台的进程才是有效的。
+                            p.Kill();
+                    }
+                    catch
+                    {
+                    }
                 }
             }
             catch

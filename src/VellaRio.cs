@@ -403,9 +403,10 @@ namespace VellaRio
                         foreach (cParameter cp in lst)
                         {
                             thisCmd.CommandText = cp.cSql;
-                            // Parameters are never cleared between items, so values from earlier
-                            // cParameter entries stay on the command; names and values are matched
-                            // by index and cParaValue must be at least as long as cParaName.
+                            // Parameters are cleared between items, so each statement binds only its
+                            // own; names and values are matched by index and cParaValue must be at
+                            // least as long as cParaName.
+                            thisCmd.Parameters.Clear();
                             for (int i = 0; i < cp.cParaName.Count; i++)
                             { thisCmd.Parameters.AddWithValue(cp.cParaName[i], cp.cParaValue[i]); }
                             thisCmd.ExecuteNonQuery();
@@ -578,13 +579,13 @@ namespace VellaRio
             // here and Substring throws.
             s_path = s_path.Substring(0, s_path.Length - 1);
             string[] s3 = s2[s2.Length - 1].Split(new char[] { '.' });
-            string s_extension = s3[s3.Length - 1];
+            string s_extension = s3.Length > 1 ? s3[s3.Length - 1] : "";
             string s_filename = "";
             for (int i = 0; i < s3.Length - 1; i++)
             { s_filename += s3[i] + "."; }
-            // A file name with no dot leaves s_filename empty and this Substring throws; for
-            // "a.b.c" the name is "a.b" and the extension "c".
-            s_filename = s_filename.Substring(0, s_filename.Length - 1);
+            // A file name with no dot is the name itself, with extension ""; for "a.b.c" the name
+            // is "a.b" and the extension "c".
+            s_filename = s3.Length > 1 ? s_filename.Substring(0, s_filename.Length - 1) : s3[0];
             string filename = s_filename;
             string extension = s_extension;
             string path = s_path;
@@ -613,7 +614,7 @@ namespace VellaRio
         public static string SplitFile(string strFlag, int intFlag, string strPath, string strFile, bool bName) //文件分割
         {
             string filename = Path2(strFile, 1);
-            int size = 0;//分割块大小B计算
+            long size = 0;//分割块大小B计算
             // Any unit other than "Byte", "KB", "MB" or "GB" leaves size at 0, and the division
             // below then throws DivideByZeroException.
             switch (strFlag)
@@ -622,18 +623,17 @@ namespace VellaRio
                     size = intFlag;
                     break;
                 case "KB":
-                    size = intFlag * 1024;
+                    size = intFlag * 1024L;
                     break;
                 case "MB":
-                    size = intFlag * 1024 * 1024;
+                    size = intFlag * 1024L * 1024;
                     break;
                 case "GB":
-                    // This product is computed in int, so intFlag * 1024^3 overflows for any
-                    // intFlag of 2 or more; "GB" only gives a positive size for intFlag 1.
-                    size = intFlag * 1024 * 1024 * 1024;
+                    // Sizes are computed in long, so a part of 2 GB or more does not overflow.
+                    size = intFlag * 1024L * 1024 * 1024;
                     break;
             }
-            FileStream streamRead = new FileStream(strFile, FileMode.Open);
+            FileStream streamRead = new FileStream(strFile, FileMode.Open, FileAccess.Read);
             BinaryReader binaryRead = new BinaryReader(streamRead);
             // Part count rounds up: a 2500-byte file with size 1024 gives 2 full parts plus 1 for
             // the 452-byte remainder, so 3 parts, the last one short.
@@ -641,20 +641,24 @@ namespace VellaRio
             if ((streamRead.Length % size) != 0)
             { streamWriteCounts++; }
             string[] fileName = new string[streamWriteCounts];
-            string[] ss = strFile.Split(new char[] { '.' });
+            string ss = Path2(strFile, 2);
             for (int i = 1; i <= streamWriteCounts; i++)
             {
                 // Each part is named filename.NNNNNN.ext with the index zero-padded to six digits,
-                // so a plain name sort keeps parts in order up to 999999 parts; the extension
-                // comes from the last dot of the whole path.
-                string tmp_file = strPath + "\\" + filename + "." + i.ToString().PadLeft(6, '0') + "." + ss[ss.Length - 1];
+                // so a plain name sort keeps parts in order up to 999999 parts; the extension is
+                // the file name's own.
+                string tmp_file = strPath + "\\" + filename + "." + i.ToString().PadLeft(6, '0') + "." + ss;
                 fileName[i - 1] = tmp_file;
                 // Create truncates an older part file with the same name, so each part holds
                 // exactly its slice of the file.
                 FileStream streamWrite = new FileStream(tmp_file, FileMode.Create);
                 BinaryWriter binaryWrite = new BinaryWriter(streamWrite);
-                byte[] buffer = binaryRead.ReadBytes(size);
-                binaryWrite.Write(buffer);
+                // The part is copied in blocks of at most 1 MB, so a part may be larger than one array.
+                for (long left = size; left > 0 && streamRead.Position < streamRead.Length; left -= 1048576)
+                {
+                    byte[] buffer = binaryRead.ReadBytes((int)Math.Min(left, 1048576));
+                    binaryWrite.Write(buffer);
+                }
                 binaryWrite.Close();
                 streamWrite.Close();
             }
@@ -690,26 +694,24 @@ namespace VellaRio
                 string[] s1 = strFile[0].Split(new char[] { '\\' });
                 string[] s2 = s1[s1.Length - 1].Split(new char[] { '.' });
                 string getName = "";
-                // Dropping the last two dot segments undoes SplitFile naming: "a.b.000001.txt"
-                // keeps "a" and "b", but joins them with no dot, giving "ab"; the result has no
-                // directory, so it lands in the current directory.
+                // Dropping the part number undoes SplitFile naming: "a.b.000001.txt" gives
+                // "a.b.txt", written to the folder sPath.
                 for (int i = 0; i < s2.Length - 2; i++)
-                { getName = getName + s2[i]; }
-                name = getName;
+                { getName = getName + s2[i] + "."; }
+                name = sPath + "\\" + getName + s2[s2.Length - 1];
             }
             else
             { name = sPath + "\\" + sName; }
             FileStream streamWrite = null;
-            // Append mode adds to an existing target file, so combining twice into the same name
-            // doubles the content.
-            streamWrite = new FileStream(name, FileMode.Append);
+            // Create truncates an existing target file, so it holds only the combined parts.
+            streamWrite = new FileStream(name, FileMode.Create);
             BinaryWriter binaryWrite = new BinaryWriter(streamWrite);
             FileStream streamRead = null;
             BinaryReader binaryRead = null;
             // Parts are written in array order, so the caller must pass them in split order.
             for (int i = 0; i < strFile.Length; i++)
             {
-                streamRead = new FileStream(strFile[i].ToString(), FileMode.Open);
+                streamRead = new FileStream(strFile[i].ToString(), FileMode.Open, FileAccess.Read);
                 binaryRead = new BinaryReader(streamRead);
                 // Each part is read whole in one call, so a part must fit in memory and be under 2
                 // GB for the int cast.

@@ -33,7 +33,8 @@ namespace VellaRio.Tests
             Assert.Equal("txt", VELLATRA_FILE.Path2(file, 2));
             Assert.Equal("b.c.txt", VELLATRA_FILE.Path2(file, 3));
             Assert.Throws<ArgumentOutOfRangeException>(() => VELLATRA_FILE.Path2("nofolder.txt", 0));
-            Assert.Throws<ArgumentOutOfRangeException>(() => VELLATRA_FILE.Path2("C:\\noextension", 1));
+            Assert.Equal("noextension", VELLATRA_FILE.Path2("C:\\noextension", 1));
+            Assert.Equal("", VELLATRA_FILE.Path2("C:\\noextension", 2));
 
             Assert.Equal(0, VELLATRA_FILE.IsFileFolderDriver(file));
             Assert.Equal(1, VELLATRA_FILE.IsFileFolderDriver(dir));
@@ -72,6 +73,19 @@ namespace VellaRio.Tests
             Assert.Equal(new long[] { 2048, 452 }, parts.Select(p => new FileInfo(p).Length));
             VELLATRA_FILE.CombinFile(parts, false, "joined.bin", dir2);
             Assert.Equal(data, File.ReadAllBytes(dir2 + "\\joined.bin"));
+            // Combining again over an existing target, and by the parts' names into a folder.
+            VELLATRA_FILE.CombinFile(parts, false, "joined.bin", dir2);
+            Assert.Equal(data, File.ReadAllBytes(dir2 + "\\joined.bin"));
+            VELLATRA_FILE.SplitFile("Byte", 1000, dir2, dir + "\\data.bin", false);
+            VELLATRA_FILE.CombinFile(new[] { dir2 + "\\data.000001.bin", dir2 + "\\data.000002.bin", dir2 + "\\data.000003.bin" }, true, null, dir2);
+            Assert.Equal(data, File.ReadAllBytes(dir2 + "\\data.bin"));
+            // A source opened elsewhere for reading, with no extension, in parts of 2 GB.
+            File.Copy(dir + "\\data.bin", dir2 + "\\plain");
+            using (new FileStream(dir2 + "\\plain", FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                parts = VELLATRA_FILE.SplitFile("GB", 2, dir2, dir2 + "\\plain", false).TrimEnd('|').Split('|');
+            }
+            Assert.Equal(data, File.ReadAllBytes(Assert.Single(parts)));
             Assert.Equal("True", VELLATRA_FILE.SplitFile("Byte", 2500, dir, dir + "\\data.bin", true));
             // An unknown unit leaves the part size at 0.
             Assert.Throws<DivideByZeroException>(() => VELLATRA_FILE.SplitFile("TB", 1, dir, dir + "\\data.bin", true));

@@ -44,6 +44,12 @@ namespace VellaRio.Tests
             Assert.Equal(3L, VELLATRA_SQLITE.GetValue("SELECT COUNT(*) FROM t", out error));
             Assert.Null(VELLATRA_SQLITE.ExecSql(new ArrayList { "INSERT INTO t VALUES (4, 'x')" }));
             Assert.Equal(4L, VELLATRA_SQLITE.GetValue("SELECT COUNT(*) FROM t", out error));
+
+            // Each statement of a batch binds only its own positional parameters.
+            var five = new VELLATRA_SQLITE.cParameter { cSql = "INSERT INTO t VALUES (?, ?)", cParaName = new List<string> { "", "" }, cParaValue = new List<object> { 5L, "五" } };
+            var six = new VELLATRA_SQLITE.cParameter { cSql = "INSERT INTO t VALUES (?, ?)", cParaName = new List<string> { "", "" }, cParaValue = new List<object> { 6L, "六" } };
+            Assert.Equal("", VELLATRA_SQLITE.ExecSql(new List<VELLATRA_SQLITE.cParameter> { five, six }));
+            Assert.Equal("六", VELLATRA_SQLITE.GetValue("SELECT name FROM t WHERE id = 6", out error));
         }
 
         [Fact]

@@ -154,7 +154,6 @@ namespace VellaRio.Tests
 
             VELLATRA_SYS.KillProcessByName(name);
             Assert.Empty(Running(name));
-            Assert.Throws<ArgumentOutOfRangeException>(() => VELLATRA_SYS.StartWithArguN(copy, new string[0], null, 0));
         }
 
         [Fact]
@@ -196,12 +195,12 @@ namespace VellaRio.Tests
             string ext = ".vr" + Guid.NewGuid().ToString("N").Substring(0, 6);
             try
             {
-                Assert.Equal(1, Helpers.AnswerMessageBoxes(() => VELLATRA_SYS.RelationFile("/usr/bin/editor", ext, "vrdoc", "text/plain", "/usr/share/vr.ico")));
+                Assert.Equal(1, Helpers.AnswerMessageBoxes(() => VELLATRA_SYS.RelationFile("/usr/bin/my editor", ext, "vrdoc", "text/plain", "/usr/share/vr.ico")));
                 RegistryKey key = Registry.ClassesRoot.OpenSubKey(ext);
                 Assert.Equal("vrdoc", key.GetValue(""));
                 Assert.Equal("text/plain", key.GetValue("Content Type"));
                 Assert.Equal("/usr/share/vr.ico,0", key.OpenSubKey("DefaultIcon").GetValue(""));
-                Assert.Equal("/usr/bin/editor %1", key.OpenSubKey("shell").OpenSubKey("open").OpenSubKey("command").GetValue(""));
+                Assert.Equal("\"/usr/bin/my editor\" \"%1\"", key.OpenSubKey("shell").OpenSubKey("open").OpenSubKey("command").GetValue(""));
 
                 Assert.Equal(1, Helpers.AnswerMessageBoxes(() => VELLATRA_SYS.UnRelationFile(ext)));
                 key = Registry.ClassesRoot.OpenSubKey(ext);

@@ -62,7 +62,7 @@ namespace VellaRio.Tests
             Assert.False(VELLATRA_REGEX.IsEmail("no-at-sign.com"));
             Assert.True(VELLATRA_REGEX.IPCheck("192.168.0.255"));
             Assert.False(VELLATRA_REGEX.IPCheck("256.1.1.1"));
-            Assert.True(VELLATRA_REGEX.IsUrl("see https://www.example.com/a?b=1"));
+            Assert.True(VELLATRA_REGEX.IsUrl("https://www.example.com/a?b=1"));
             Assert.False(VELLATRA_REGEX.IsUrl("www.example.com"));
             Assert.Equal(new[] { "12", "345" }, VELLATRA_REGEX.pRegexArray("a12b345", @"\d+"));
             Assert.Null(VELLATRA_REGEX.pRegexArray("abc", @"\d+"));
