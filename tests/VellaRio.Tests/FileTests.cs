@@ -10,7 +10,7 @@ namespace VellaRio.Tests
     public class FileTests
     {
         [Fact]
-        public void J6_PathsAndFileFacts()
+        public void PathsAndFileFacts()
         {
             string dir = Helpers.NewDir();
             string file = dir + "\\b.c.txt";
@@ -53,7 +53,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J7_SplitAndCombine()
+        public void SplitAndCombine()
         {
             string dir = Helpers.NewDir();
             byte[] data = Enumerable.Range(0, 2500).Select(i => (byte)i).ToArray();
@@ -92,7 +92,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J8_CopyDir()
+        public void CopyDir()
         {
             string src = Helpers.NewDir(), dest = Helpers.NewDir();
             Directory.CreateDirectory(src + "\\sub\\empty");
@@ -108,7 +108,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J9_Icons()
+        public void Icons()
         {
             string dir = Helpers.NewDir();
             long i1, i2, i3;
@@ -141,7 +141,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J10_LocateFileStartsExplorer()
+        public void LocateFileStartsExplorer()
         {
             string dir = Helpers.NewDir();
             File.WriteAllText(dir + "\\f.txt", "");

@@ -7,7 +7,7 @@ namespace VellaRio.Tests
     public class IniTests
     {
         [Fact]
-        public void J1_ProfileApi()
+        public void ProfileApi()
         {
             string ini = Helpers.NewDir() + "\\a.ini";
             VELLATRA_INI.Write("Main", "Name", "值1", ini);
@@ -37,7 +37,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J1_ProfileRulesAndMessages()
+        public void ProfileRulesAndMessages()
         {
             string ini = Helpers.NewDir() + "\\b.ini";
             Assert.Null(VELLATRA_INI.GetAllSection(ini));
@@ -74,7 +74,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J2_TextParsedIni()
+        public void TextParsedIni()
         {
             string ini = Helpers.NewDir() + "\\c.ini";
             VELLATRA_INI4WM.Write("窗体", "宽", "800", ini);
@@ -95,7 +95,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J2_ParsingChecksAndMissingParts()
+        public void ParsingChecksAndMissingParts()
         {
             string dir = Helpers.NewDir();
             string ini = dir + "\\gb.ini";

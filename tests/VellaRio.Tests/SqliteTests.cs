@@ -18,7 +18,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J5_CreateWriteAndRead()
+        public void CreateWriteAndRead()
         {
             string dir = Helpers.NewDir();
             Assert.Null(VELLATRA_SQLITE.CreateDB("a.db", dir, false));
@@ -53,7 +53,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J5_ErrorPaths()
+        public void ErrorPaths()
         {
             string dir = Helpers.NewDir();
             Assert.Null(VELLATRA_SQLITE.CreateDB(dir + "\\b.db", false));
@@ -80,7 +80,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J5_SetPasswordEncrypts()
+        public void SetPasswordEncrypts()
         {
             string dir = Helpers.NewDir();
             VELLATRA_SQLITE.CreateDB(dir + "\\p.db", true);

@@ -17,7 +17,7 @@ namespace VellaRio.Tests
     public class SysTests
     {
         [Fact]
-        public void J14_SpeakWritesSpeech()
+        public void SpeakWritesSpeech()
         {
             string wav = Path.Combine(Path.GetTempPath(), "speech.wav");
             File.Delete(wav);
@@ -55,7 +55,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J15_SendMail()
+        public void SendMail()
         {
             string dir = Helpers.NewDir();
             File.WriteAllText(dir + "\\r.txt", "attached text");
@@ -91,7 +91,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J16_StartUpAndShortcuts()
+        public void StartUpAndShortcuts()
         {
             string name = "vr" + Guid.NewGuid().ToString("N").Substring(0, 8);
             string lnk = Environment.GetFolderPath(Environment.SpecialFolder.Startup) + "\\" + name + ".lnk";
@@ -118,7 +118,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J17_PinToTaskbar()
+        public void PinToTaskbar()
         {
             string file = Helpers.NewDir() + "\\tool.exe";
             File.WriteAllText(file, "");
@@ -144,7 +144,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J18_J19_StartWithArgumentsAndKill()
+        public void StartWithArgumentsAndKill()
         {
             string copy = SleepCopy(), name = Path.GetFileName(copy.Replace('\\', '/'));
             VELLATRA_SYS.StartWithArgu1(copy, "30", "0");
@@ -157,7 +157,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J19_RefreshExplorerEndsExplorer()
+        public void RefreshExplorerEndsExplorer()
         {
             string copy = SleepCopy();
             string explorer = Path.GetDirectoryName(copy.Replace('\\', '/')) + "/explorer";
@@ -168,7 +168,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J20_DeleteMeLaunchesItsScript()
+        public void DeleteMeLaunchesItsScript()
         {
             string log = Helpers.NativeStderr(() => VELLATRA_SYS.DeleteMe("C:\\apps\\old.exe"));
             string bat = VELLATRA_FILE.Path(0) + "\\DeleteMe.bat";
@@ -178,7 +178,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J21_SendText()
+        public void SendText()
         {
             string log = Helpers.NativeStderr(() =>
             {
@@ -190,7 +190,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J22_FileAssociation()
+        public void FileAssociation()
         {
             string ext = ".vr" + Guid.NewGuid().ToString("N").Substring(0, 6);
             try
@@ -217,7 +217,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J23_LongPath()
+        public void LongPath()
         {
             string dir = Helpers.NewDir();
             Assert.Equal(dir, VELLATRA_SYS.GetLongPath(dir));
@@ -230,7 +230,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J24_TextBoxHelpers()
+        public void TextBoxHelpers()
         {
             using (TextBox box = new TextBox())
             {
@@ -250,7 +250,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J25_WindowRectangle()
+        public void WindowRectangle()
         {
             using (Form form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(40, 50), Size = new Size(320, 200) })
             {
@@ -266,7 +266,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J26_DragBorderlessWindow()
+        public void DragBorderlessWindow()
         {
             string log = Helpers.NativeStderr(() => VELLATRA_FORM.Fix(false, (IntPtr)0x51));
             Assert.Equal("ReleaseCapture\nSendMessage hwnd=0x51 msg=0x112 wParam=61458 lParam=0\n", log);

@@ -8,7 +8,7 @@ namespace VellaRio.Tests
     public class TextTests
     {
         [Fact]
-        public void J3_EncodingLinesAndCounts()
+        public void EncodingLinesAndCounts()
         {
             string dir = Helpers.NewDir();
             File.WriteAllText(dir + "\\u8.txt", "一\r\n二\n", new UTF8Encoding(true));
@@ -35,7 +35,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J4_PlaceholdersAreReplaced()
+        public void PlaceholdersAreReplaced()
         {
             string s = VELLATRA_REFLECTION.RString("[YEAR]-[NOW][ENTER][TAB][EQUALS][SEMICOLON][VERTICAL][UNKNOWN]");
             Assert.StartsWith(DateTime.Now.Year + "-" + DateTime.Now.ToString("yyyy-MM-dd"), s);
@@ -43,7 +43,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J11_EncodeDecodeAndMD5()
+        public void EncodeDecodeAndMD5()
         {
             Assert.Equal("ijk", VELLATRA_PSW.SimpleEncode("abc"));
             Assert.Equal("abc", VELLATRA_PSW.SimpleDecode("ijk"));
@@ -56,7 +56,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J12_PatternChecks()
+        public void PatternChecks()
         {
             Assert.True(VELLATRA_REGEX.IsEmail("first.last@mail.example.com"));
             Assert.False(VELLATRA_REGEX.IsEmail("no-at-sign.com"));
@@ -69,7 +69,7 @@ namespace VellaRio.Tests
         }
 
         [Fact]
-        public void J13_ConversionsAndSpans()
+        public void ConversionsAndSpans()
         {
             Assert.True(VELLATRA_OTHER.Int2Bool(1));
             Assert.False(VELLATRA_OTHER.Int2Bool(2));
