@@ -31,8 +31,7 @@ namespace VellaRio
                 //添加
                 WshShell shell = new WshShellClass();
                 string startup = Environment.GetFolderPath(Environment.SpecialFolder.Startup) + "\\" + sName + ".lnk";
-                bool fileExist1 = File.Exists(startup);
-                if (fileExist1)
+                if (File.Exists(startup))
                 {
                     // An existing shortcut is deleted first, so the saved one never keeps
                     // arguments from an earlier call.
@@ -49,7 +48,7 @@ namespace VellaRio
                         // a path with spaces stays one argument.
                         if (szType[i] == "0")
                         {
-                            temp = szArgs[i] + "";
+                            temp = szArgs[i];
                         }
                         else
                         {
@@ -70,8 +69,7 @@ namespace VellaRio
             {
                 //删除
                 string startup = Environment.GetFolderPath(Environment.SpecialFolder.Startup) + "\\" + sName + ".lnk";
-                bool fileExist1 = File.Exists(startup);
-                if (fileExist1)
+                if (File.Exists(startup))
                 {
                     File.Delete(startup);
                 }
@@ -80,10 +78,8 @@ namespace VellaRio
 
         public static bool IsStartUp(string sName)
         {
-            bool b = false;
             string startup = Environment.GetFolderPath(Environment.SpecialFolder.Startup) + "\\" + sName + ".lnk";
-            b = File.Exists(startup);
-            return b;
+            return File.Exists(startup);
         }
 
         public static bool IsStartUp(string sFilePath, bool bExtension)
@@ -104,8 +100,7 @@ namespace VellaRio
         {
             WshShell shell = new WshShellClass();
             string startup = sPathSC + "\\" + sNameSC + ".lnk";
-            bool fileExist1 = File.Exists(startup);
-            if (fileExist1)
+            if (File.Exists(startup))
             {
                 File.Delete(startup);
             }
@@ -119,7 +114,7 @@ namespace VellaRio
                     string temp = "";
                     if (szType[i] == "0")
                     {
-                        temp = szArgs[i] + "";
+                        temp = szArgs[i];
                     }
                     else
                     {
@@ -235,11 +230,10 @@ namespace VellaRio
                 if (ps[i].ProcessName == sProcessName)//发送消息的进程名
                 {
                     IntPtr ptr = ps[i].MainWindowHandle;
-                    string msg = sMsg;
-                    byte[] arr = Encoding.Default.GetBytes(msg);
+                    byte[] arr = Encoding.Default.GetBytes(sMsg);
                     VELLATRA_WIN32API.COPYDATASTRUCT cdata;
                     cdata.dwData = (IntPtr)100;
-                    cdata.lpData = msg;
+                    cdata.lpData = sMsg;
                     // The size counts the bytes in the default ANSI code page plus one for the
                     // terminating null.
                     cdata.cbData = arr.Length + 1;
@@ -252,11 +246,10 @@ namespace VellaRio
 
         public static void SendMsgHandle(IntPtr hWnd, string sMsg)
         {
-            string msg = sMsg;
-            byte[] arr = Encoding.Default.GetBytes(msg);
+            byte[] arr = Encoding.Default.GetBytes(sMsg);
             VELLATRA_WIN32API.COPYDATASTRUCT cdata;
             cdata.dwData = (IntPtr)100;
-            cdata.lpData = msg;
+            cdata.lpData = sMsg;
             cdata.cbData = arr.Length + 1;
             VELLATRA_WIN32API.SendMessage(hWnd, VELLATRA_WIN32API.WM_COPYDATA, 0, ref cdata);
         }
@@ -287,19 +280,15 @@ namespace VellaRio
         {
             try
             {
-                string appPath = sPathEXE;//路径（notepad++.exe记事本程序）
-                string fileType = sFileType;//文件类型（.XXX）
-                string type = sType;//类型名称（notepad）
-                string content = sContent;//内容类型（text/plain）
                 RegistryKey regkey = Registry.ClassesRoot;
-                regkey = regkey.CreateSubKey(fileType);//括号内为类型名
-                regkey.SetValue("", type);
+                regkey = regkey.CreateSubKey(sFileType);//括号内为类型名
+                regkey.SetValue("", sType);
                 // ",0" selects the first icon resource in the file.
                 regkey.CreateSubKey("DefaultIcon").SetValue("", sPathICO + ",0");//设置图标 0表示图标为第一个图标 为1时表示图标为二个图标
-                regkey.SetValue("Content Type", content);
+                regkey.SetValue("Content Type", sContent);
                 regkey = regkey.CreateSubKey("shell\\open\\command");
                 // The program and %1 are quoted, so a path with spaces stays one argument.
-                regkey.SetValue("", "\"" + appPath + "\" \"%1\"");
+                regkey.SetValue("", "\"" + sPathEXE + "\" \"%1\"");
                 regkey.Close();
                 // Explorer is only restarted after the user closes the message box.
                 if (MessageBox.Show("设置关联完毕！") == DialogResult.OK)
@@ -322,16 +311,13 @@ namespace VellaRio
         {
             try
             {
-                string fileType = sFileType;
-                RegistryKey regkey1;
-                regkey1 = Registry.ClassesRoot;
+                RegistryKey regkey1 = Registry.ClassesRoot;
                 // Only the open command and DefaultIcon are removed; the extension key, its
                 // default value and Content Type stay. CreateSubKey also creates the key if it is
                 // missing.
-                regkey1 = regkey1.CreateSubKey(fileType + @"\shell\open"); regkey1.DeleteSubKey("command");
-                RegistryKey regkey2;
-                regkey2 = Registry.ClassesRoot;
-                regkey2 = regkey2.CreateSubKey(fileType); regkey2.DeleteSubKey("DefaultIcon");
+                regkey1 = regkey1.CreateSubKey(sFileType + @"\shell\open"); regkey1.DeleteSubKey("command");
+                RegistryKey regkey2 = Registry.ClassesRoot;
+                regkey2 = regkey2.CreateSubKey(sFileType); regkey2.DeleteSubKey("DefaultIcon");
                 regkey2.Close();
                 regkey1.Close();
                 if (MessageBox.Show("取消关联完毕！") == DialogResult.OK)
@@ -377,8 +363,7 @@ namespace VellaRio
 
         public static void SetLineSpace(IntPtr hWnd, int iLineSpacing)
         {
-            VELLATRA_WIN32API.PARAFORMAT2 para2;
-            para2 = new VELLATRA_WIN32API.PARAFORMAT2();
+            VELLATRA_WIN32API.PARAFORMAT2 para2 = new VELLATRA_WIN32API.PARAFORMAT2();
             para2.cbSize = Marshal.SizeOf(para2);
             // Rule 4 makes dyLineSpacing an exact spacing in twips.
             para2.bLineSpacingRule = 4;
@@ -420,12 +405,10 @@ namespace VellaRio
         {
             try
             {
-                string host = "";
                 Uri uri = new Uri(URL);
-                host = uri.Host;
                 // With isUseHost the file is named after the URL host; an invalid URL throws in
                 // new Uri and its message is returned.
-                string sPathFile = sPath + "\\" + ((isUseHost == true) ? host : sName) + ".url";
+                string sPathFile = sPath + "\\" + (isUseHost ? uri.Host : sName) + ".url";
 
                 using (StreamWriter sw = new StreamWriter(sPathFile, false, Encoding.Default))
                 {
@@ -452,10 +435,9 @@ namespace VellaRio
         /// <returns>成功返回空字符串，失败返回报错信息。</returns>
         public static string QuickLaunch4Win10(string sPath)
         {
-            string Stxt;
             // The script copies the taskbar pin handler from the CommandStore into a temporary
             // verb under HKCU, invokes it on the file, then deletes the key again.
-            Stxt = "If WScript.Arguments.Count < 1 Then WScript.Quit\r\n" +
+            string sScript = "If WScript.Arguments.Count < 1 Then WScript.Quit\r\n" +
                 "Set objFSO = CreateObject(\"Scripting.FileSystemObject\")\r\n" +
                 "objFile= WScript.Arguments.Item(0)\r\n" +
                 "sKey1= \"HKCU\\Software\\Classes\\*\\shell\\{:}\\\\\"\r\n" +
@@ -474,20 +456,20 @@ namespace VellaRio
                 ".Run(\"Reg.exe delete \"\"\" & Replace(sKey1, \"\\\\\", \"\") & \"\"\" /F\"), 0, True\r\n" +
                 "End With\r\n";
             // A time-stamped name keeps scripts from separate calls apart, down to one second.
-            string stringLinkName = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss");
+            string sNameVBS = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss");
             try
             {
-                string sPathBT = VELLATRA_FILE.Path(0) + "\\" + stringLinkName +  ".VBS";
+                string sPathVBS = VELLATRA_FILE.Path(0) + "\\" + sNameVBS + ".VBS";
             // 创建脚本
-            if (File.Exists(sPathBT))
+            if (File.Exists(sPathVBS))
                 {
-                    File.Delete(sPathBT);
+                    File.Delete(sPathVBS);
                 }
-            StreamWriter fs = new StreamWriter(sPathBT, false, Encoding.Default);
-                fs.Write(Stxt);
-                fs.Close();
+            StreamWriter sw = new StreamWriter(sPathVBS, false, Encoding.Default);
+                sw.Write(sScript);
+                sw.Close();
                 // 开始启动
-                System.Diagnostics.ProcessStartInfo proInfo = new System.Diagnostics.ProcessStartInfo(sPathBT, "\"" + sPath + "\"");
+                System.Diagnostics.ProcessStartInfo proInfo = new System.Diagnostics.ProcessStartInfo(sPathVBS, "\"" + sPath + "\"");
                 proInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Minimized;
                 System.Diagnostics.Process pro = new System.Diagnostics.Process();
                 pro.StartInfo = proInfo;
@@ -496,20 +478,19 @@ namespace VellaRio
                 // delete and leaves the script behind.
                 pro.WaitForExit();
                 //删除脚本
-                File.Delete(sPathBT);
+                File.Delete(sPathVBS);
                 return "";
             }
-            catch (Exception ox)
+            catch (Exception ex)
             {
                 //拾取出错信息
-                return ox.Message;
+                return ex.Message;
             }
         }
 
         public static System.Drawing.Rectangle GetFormRect(IntPtr HWND, out bool error)
         {
-            Rectangle r;
-            r = new Rectangle();
+            Rectangle r = new Rectangle();
             VELLATRA_WIN32API.RECT m;
             // On failure the returned rectangle is empty and error is true.
             if (!VELLATRA_WIN32API.GetWindowRect(HWND, out m))
@@ -531,8 +512,8 @@ namespace VellaRio
         {
             try
             {
-                Process[] cmd = Process.GetProcessesByName(sName);
-                foreach (var p in cmd)
+                Process[] ps = Process.GetProcessesByName(sName);
+                foreach (var p in ps)
                 {
                     // Only processes whose main window does not accept a close message are killed.
                     // A process that exits meanwhile or denies access is passed over.
