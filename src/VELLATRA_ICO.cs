@@ -44,7 +44,7 @@ namespace VellaRio
             /// <summary>
             /// 将外壳程序图标叠加组合到返回的图标中。
             /// </summary>
-            AddOveylays = 0x00000020,
+            AddOverlays = 0x00000020,
             /// <summary>
             /// 使用 Sh_FileInfo 的 dwAttributes 成员来获取有关所请求文件的属性。 
             /// 默认情况下，SHGetFileInfo 获取与已安装的文件类型关联的属性，而不是实际文件本身。

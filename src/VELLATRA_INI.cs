@@ -41,7 +41,7 @@ namespace VellaRio
             int len = VELLATRA_WIN32API.GetPrivateProfileSectionNames(ptr, bufferSize, sPath);
             if (len != 0)
             {
-                string temp = Marshal.PtrToStringAnsi(ptr, len).ToString();
+                string temp = Marshal.PtrToStringAnsi(ptr, len);
                 // The returned length excludes the final terminator, so the text still ends with
                 // the last name's '\0'. Dropping it before splitting turns "a\0b\0" into
                 // ["a","b"].

@@ -53,7 +53,7 @@ namespace VellaRio
             for (int iI = 0; iI < btString.Length; iI++)
             {
 
-                iKey = (byte)random.Next(6);
+                iKey = random.Next(6);
                 btString[iI] = (byte)(btString[iI] ^ iKey);
 
                 iLeft = btString[iI] % iLen;

@@ -502,7 +502,6 @@ namespace VellaRio
         public static string Path(int i) //获取应用程序路径
         {
             string codeBase = Assembly.GetCallingAssembly().GetName().CodeBase;
-            string path = System.IO.Path.GetDirectoryName(codeBase);
             string name = System.IO.Path.GetFileNameWithoutExtension(codeBase);
             string extension = System.IO.Path.GetExtension(codeBase);
             string _path = System.IO.Path.GetDirectoryName(new Uri(codeBase).LocalPath);
@@ -586,22 +585,19 @@ namespace VellaRio
             // A file name with no dot is the name itself, with extension ""; for "a.b.c" the name
             // is "a.b" and the extension "c".
             s_filename = s3.Length > 1 ? s_filename.Substring(0, s_filename.Length - 1) : s3[0];
-            string filename = s_filename;
-            string extension = s_extension;
-            string path = s_path;
             string file = s2[s2.Length - 1];
             switch (iType)
             {
                 case 0://path
-                    return path;
+                    return s_path;
                 case 1://filename
-                    return filename;
+                    return s_filename;
                 case 2://extension
-                    return extension;
+                    return s_extension;
                 case 3://file
                     return file;
             }
-            return path;
+            return s_path;
         }
         /// <summary>
         /// SplitFile(strFlag,intFlag,strPath,strFile) 返回两个值：1.True 2.分割列表
@@ -702,16 +698,15 @@ namespace VellaRio
             }
             else
             { name = sPath + "\\" + sName; }
-            FileStream streamWrite = null;
             // Create truncates an existing target file, so it holds only the combined parts.
-            streamWrite = new FileStream(name, FileMode.Create);
+            FileStream streamWrite = new FileStream(name, FileMode.Create);
             BinaryWriter binaryWrite = new BinaryWriter(streamWrite);
             FileStream streamRead = null;
             BinaryReader binaryRead = null;
             // Parts are written in array order, so the caller must pass them in split order.
             for (int i = 0; i < strFile.Length; i++)
             {
-                streamRead = new FileStream(strFile[i].ToString(), FileMode.Open, FileAccess.Read);
+                streamRead = new FileStream(strFile[i], FileMode.Open, FileAccess.Read);
                 binaryRead = new BinaryReader(streamRead);
                 // Each part is read whole in one call, so a part must fit in memory and be under 2
                 // GB for the int cast.
